@@ -1,0 +1,14 @@
+using EntityStates;
+
+namespace Sonic
+{
+    public class FPSUtility : BaseState
+    {
+
+        public override void OnEnter()
+        {
+            base.OnEnter();
+            this.outer.SetNextStateToMain();
+        }
+    }
+}
