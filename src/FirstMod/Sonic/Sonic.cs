@@ -1,14 +1,11 @@
 using BepInEx;
 using RoR2;
-using RoR2.Projectile;
 using RoR2.Skills;
 using UnityEngine;
 using System;
 using R2API.Utils;
 using R2API;
-using EntityStates.Mage.Weapon;
 using EntityStates;
-using EntityStates.Commando.CommandoWeapon;
 
 namespace Sonic
 {

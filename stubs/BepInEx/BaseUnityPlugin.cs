@@ -1,0 +1,23 @@
+//Stand-in for BepInEx (the plugin loader): the plugin's base class and attributes
+using System;
+using UnityEngine;
+
+namespace BepInEx;
+
+public abstract class BaseUnityPlugin : MonoBehaviour
+{
+}
+
+public class BepInPlugin : Attribute
+{
+    public BepInPlugin(string GUID, string Name, string Version)
+    {
+    }
+}
+
+public class BepInDependency : Attribute
+{
+    public BepInDependency(string DependencyGUID)
+    {
+    }
+}
