@@ -123,7 +123,7 @@ namespace Sonic
                             crit = Util.CheckRoll(this.critStat, 0f, null),
                             damageColorIndex = DamageColorIndex.Default,
                             falloffModel = BlastAttack.FalloffModel.None,
-                            impactEffect = Resources.Load<GameObject>("prefabs/effects/omnieffect/omniimpactvfxlightning").GetComponent<EffectIndex>(),
+                            impactEffect = EffectCatalog.FindEffectIndexFromPrefab(Resources.Load<GameObject>("prefabs/effects/omnieffect/omniimpactvfxlightning")),
                             procCoefficient = 1f,
                             radius = radiusHit +2f
                             
