@@ -1,5 +1,6 @@
 using EntityStates;
 using RoR2;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -72,5 +73,33 @@ public class SkillTests : Game
         Assert.True(mySkills.secondary.ExecuteIfReady());
         Tick();
         Assert.IsType<Sonic.FPSSecondary>(WeaponState);
+    }
+
+    [Fact]
+    public void SecondaryMakesACubeOfRandomColourWhereSonicStands()
+    {
+        Vector3[] places = { Vector3.zero, new Vector3(5, 0, 3) };
+        foreach (Vector3 place in places)
+        {
+            mySonic.transform.position = place;
+            Assert.Equal(2, Press(mySonic, mySkills.secondary, Vector3.zero));
+        }
+        Renderer[] cubes = Object.FindObjectsOfType<Renderer>();
+        Assert.Equal(places, cubes.Select(cube => cube.transform.position));
+        Assert.All(cubes.Select(cube => cube.material.color), color => Assert.True(new[] { color.r, color.g, color.b }.All(c => c >= 0 && c <= 1)));
+    }
+
+    [Fact]
+    public void UtilityAndSpecialEnterThenHandBackToTheMainStateOnTheNextTick()
+    {
+        foreach ((GenericSkill skill, System.Type state) in new[] { (mySkills.utility, typeof(Sonic.FPSUtility)), (mySkills.special, typeof(Sonic.FPSSpecial)) })
+        {
+            Assert.True(skill.ExecuteIfReady());
+            Tick();
+            Assert.IsType(state, WeaponState);
+            Tick();
+            Assert.IsType<Idle>(WeaponState);
+            Assert.Equal((Vector3.zero, Vector3.zero), (mySonic.transform.position, myMotor.velocity));
+        }
     }
 }
