@@ -35,8 +35,9 @@ public abstract class Game
         return body;
     }
 
-    protected static GameObject SpawnSonic(Vector3 position) =>
-        Spawn(SurvivorAPI.survivorDefs.Single(def => def.name == "Sonic").bodyPrefab, TeamIndex.Player, position);
+    protected static GameObject SonicPrefab => SurvivorAPI.survivorDefs.Single(def => def.name == "Sonic").bodyPrefab;
+
+    protected static GameObject SpawnSonic(Vector3 position) => Spawn(SonicPrefab, TeamIndex.Player, position);
 
     protected static void Tick(int ticks = 1)
     {

@@ -9,6 +9,12 @@ public class VoxelHeadTests : Game
 {
     private const string Header = "ply\nformat ascii 1.0\ncomment test\nelement vertex 2\nproperty float x\nproperty float y\nproperty float z\nproperty uchar red\nproperty uchar green\nproperty uchar blue\n";
 
+    private static Transform HeadOf(GameObject body)
+    {
+        ChildLocator childLocator = body.GetComponent<ModelLocator>().modelTransform.GetComponent<ChildLocator>();
+        return childLocator.FindChild(childLocator.FindChildIndex("Head"));
+    }
+
     //Spawns Sonic with the file in a working directory of its own and plays six ticks; gives his Head
     private static Transform HeadAfterLoading(string ply)
     {
@@ -18,9 +24,9 @@ public class VoxelHeadTests : Game
         Directory.SetCurrentDirectory(folder);
         try
         {
-            ChildLocator childLocator = SpawnSonic(Vector3.zero).GetComponent<ModelLocator>().modelTransform.GetComponent<ChildLocator>();
+            GameObject sonic = SpawnSonic(Vector3.zero);
             Tick(6);
-            return childLocator.FindChild(childLocator.FindChildIndex("Head"));
+            return HeadOf(sonic);
         }
         finally
         {
@@ -39,8 +45,7 @@ public class VoxelHeadTests : Game
         Assert.Equal(Vector3.one * 0.04f, head.GetChild(0).localScale);
         Assert.Equal(new Color(0.25f, 0.5f, 255f / 256), head.GetChild(0).GetComponent<Renderer>().material.color);
         Assert.Equal(LayerIndex.noCollision.intVal, head.GetChild(1).gameObject.layer);
-        ChildLocator prefabLocator = Resources.Load<GameObject>("Prefabs/CharacterBodies/MercBody").GetComponent<ModelLocator>().modelTransform.GetComponent<ChildLocator>();
-        Assert.Equal(0, prefabLocator.FindChild(prefabLocator.FindChildIndex("Head")).childCount);
+        Assert.Equal(0, HeadOf(SonicPrefab).childCount);
     }
 
     [Fact]
