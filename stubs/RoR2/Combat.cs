@@ -14,11 +14,12 @@ public class HuntressTracker : MonoBehaviour
     {
         HurtBox target = null;
         float nearest = maxTrackingDistance;
+        TeamIndex team = GetComponent<TeamComponent>().teamIndex;
+        Vector3 aim = GetComponent<InputBankTest>().aimDirection;
         foreach (HurtBox hurtBox in FindObjectsOfType<HurtBox>())
         {
             Vector3 toTarget = hurtBox.transform.position - transform.position;
-            if (IsEnemy(hurtBox, GetComponent<TeamComponent>().teamIndex) && toTarget.magnitude <= nearest
-                && Vector3.Angle(GetComponent<InputBankTest>().aimDirection, toTarget) <= maxTrackingAngle)
+            if (IsEnemy(hurtBox, team) && toTarget.magnitude <= nearest && Vector3.Angle(aim, toTarget) <= maxTrackingAngle)
             {
                 target = hurtBox;
                 nearest = toTarget.magnitude;
