@@ -28,6 +28,8 @@ public class RegistrationTests : Game
             .Select(def => (def.skillName, def.activationState.stateType, def.activationStateMachineName));
         Assert.Equal(new[] { ("SONIC_PRIMARY", typeof(Sonic.SonicPrimary), "Weapon"), ("SONIC_SECONDARY", typeof(Sonic.FPSSecondary), "Weapon"),
             ("SONIC_UTILITY", typeof(Sonic.FPSUtility), "Weapon"), ("SONIC_SPECIAL", typeof(Sonic.FPSSpecial), "Weapon") }, skills);
+        //Each skill holds the stock that a press takes and regains it
+        Assert.All(slots.Select(slot => slot.skillFamily.variants[0].skillDef), def => Assert.True(def.baseMaxStock >= def.requiredStock && def.rechargeStock > 0));
 
         CharacterBody body = prefab.GetComponent<CharacterBody>();
         Assert.Equal((30f, 1, 10f), (body.baseMoveSpeed, body.baseJumpCount, body.baseDamage));

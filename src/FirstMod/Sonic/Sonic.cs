@@ -129,7 +129,7 @@ namespace Sonic
             var mySecondaryAbilityDef = ScriptableObject.CreateInstance<SkillDef>();
             mySecondaryAbilityDef.activationState = new SerializableEntityStateType(typeof(FPSSecondary));
             mySecondaryAbilityDef.activationStateMachineName = "Weapon";
-            mySecondaryAbilityDef.baseMaxStock = 0;
+            mySecondaryAbilityDef.baseMaxStock = 1;
             mySecondaryAbilityDef.baseRechargeInterval = 1f;
             mySecondaryAbilityDef.beginSkillCooldownOnSkillEnd = false;
             mySecondaryAbilityDef.canceledFromSprinting = false;
@@ -139,7 +139,7 @@ namespace Sonic
             mySecondaryAbilityDef.isCombatSkill = false;
             mySecondaryAbilityDef.mustKeyPress = false;
             mySecondaryAbilityDef.noSprint = false;
-            mySecondaryAbilityDef.rechargeStock = 0;
+            mySecondaryAbilityDef.rechargeStock = 1;
             mySecondaryAbilityDef.requiredStock = 1;
             mySecondaryAbilityDef.shootDelay = 1f;
             mySecondaryAbilityDef.stockToConsume = 1;
@@ -151,7 +151,7 @@ namespace Sonic
             var myUtilityAbilityDef = ScriptableObject.CreateInstance<SkillDef>();
             myUtilityAbilityDef.activationState = new SerializableEntityStateType(typeof(FPSUtility));
             myUtilityAbilityDef.activationStateMachineName = "Weapon";
-            myUtilityAbilityDef.baseMaxStock = 0;
+            myUtilityAbilityDef.baseMaxStock = 1;
             myUtilityAbilityDef.baseRechargeInterval = 0f;
             myUtilityAbilityDef.beginSkillCooldownOnSkillEnd = false;
             myUtilityAbilityDef.canceledFromSprinting = false;
@@ -161,7 +161,7 @@ namespace Sonic
             myUtilityAbilityDef.isCombatSkill = false;
             myUtilityAbilityDef.mustKeyPress = false;
             myUtilityAbilityDef.noSprint = false;
-            myUtilityAbilityDef.rechargeStock = 0;
+            myUtilityAbilityDef.rechargeStock = 1;
             myUtilityAbilityDef.requiredStock = 1;
             myUtilityAbilityDef.shootDelay = 1f;
             myUtilityAbilityDef.stockToConsume = 1;
@@ -173,7 +173,7 @@ namespace Sonic
             var mySpecialAbilityDef = ScriptableObject.CreateInstance<SkillDef>();
             mySpecialAbilityDef.activationState = new SerializableEntityStateType(typeof(FPSSpecial));
             mySpecialAbilityDef.activationStateMachineName = "Weapon";
-            mySpecialAbilityDef.baseMaxStock = 0;
+            mySpecialAbilityDef.baseMaxStock = 1;
             mySpecialAbilityDef.baseRechargeInterval = 0f;
             mySpecialAbilityDef.beginSkillCooldownOnSkillEnd = false;
             mySpecialAbilityDef.canceledFromSprinting = false;
@@ -183,7 +183,7 @@ namespace Sonic
             mySpecialAbilityDef.isCombatSkill = false;
             mySpecialAbilityDef.mustKeyPress = false;
             mySpecialAbilityDef.noSprint = false;
-            mySpecialAbilityDef.rechargeStock = 0;
+            mySpecialAbilityDef.rechargeStock = 1;
             mySpecialAbilityDef.requiredStock = 1;
             mySpecialAbilityDef.shootDelay = 1f;
             mySpecialAbilityDef.stockToConsume = 1;
