@@ -1,6 +1,7 @@
 using EntityStates;
 using R2API;
 using RoR2;
+using RoR2.Skills;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -24,12 +25,12 @@ public class RegistrationTests : Game
         SkillLocator locator = prefab.GetComponent<SkillLocator>();
         GenericSkill[] slots = { locator.primary, locator.secondary, locator.utility, locator.special };
         Assert.Equal(slots, prefab.GetComponentsInChildren<GenericSkill>());
-        var skills = slots.Select(slot => slot.skillFamily.variants[0].skillDef)
-            .Select(def => (def.skillName, def.activationState.stateType, def.activationStateMachineName));
+        SkillDef[] defs = slots.Select(slot => slot.skillFamily.variants[0].skillDef).ToArray();
+        var skills = defs.Select(def => (def.skillName, def.activationState.stateType, def.activationStateMachineName));
         Assert.Equal(new[] { ("SONIC_PRIMARY", typeof(Sonic.SonicPrimary), "Weapon"), ("SONIC_SECONDARY", typeof(Sonic.FPSSecondary), "Weapon"),
             ("SONIC_UTILITY", typeof(Sonic.FPSUtility), "Weapon"), ("SONIC_SPECIAL", typeof(Sonic.FPSSpecial), "Weapon") }, skills);
         //Each skill holds the stock that a press takes and regains it
-        Assert.All(slots.Select(slot => slot.skillFamily.variants[0].skillDef), def => Assert.True(def.baseMaxStock >= def.requiredStock && def.rechargeStock > 0));
+        Assert.All(defs, def => Assert.True(def.baseMaxStock >= def.requiredStock && def.rechargeStock > 0));
 
         CharacterBody body = prefab.GetComponent<CharacterBody>();
         Assert.Equal((30f, 1, 10f), (body.baseMoveSpeed, body.baseJumpCount, body.baseDamage));
