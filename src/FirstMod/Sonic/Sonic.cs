@@ -37,7 +37,7 @@ namespace Sonic
             }
             //Add new skillset
             SkillLocator myLocator = myCharacter.GetComponent<SkillLocator>();
-            Reflection.SetFieldValue(myLocator, "allSkills", new GenericSkill[0]);
+            myLocator.SetFieldValue("allSkills", new GenericSkill[0]);
 
             //Add primary
             myLocator.primary = myCharacter.AddComponent<GenericSkill>();
