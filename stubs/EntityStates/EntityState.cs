@@ -34,7 +34,6 @@ public class EntityState
     //Single player: the local body has authority
     public bool isAuthority => true;
 
-    public Ray GetAimRay() => new Ray(transform.position, GetComponent<InputBankTest>().aimDirection);
     public TeamIndex GetTeam() => GetComponent<TeamComponent>().teamIndex;
 
     //No animator here

@@ -23,8 +23,6 @@ namespace Sonic
 
             duration = totalDuration;
 
-            Ray aimRay = GetAimRay();
-            
 
             myTracker = GetComponent<HuntressTracker>();
 
