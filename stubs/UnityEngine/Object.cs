@@ -93,7 +93,6 @@ public class GameObject : Object
     }
 
     public Transform transform { get; private set; }
-    public GameObject gameObject => this;
     public bool activeSelf { get; internal set; }
 
     public T AddComponent<T>() where T : Component, new()

@@ -130,10 +130,10 @@ namespace Sonic
 						ChildLocator childLocator = gameObject.GetComponent<ModelLocator>().modelTransform.GetComponent<ChildLocator>();
 						primitive.transform.parent = childLocator.FindChild(childLocator.FindChildIndex("Head"));
 						primitive.transform.localPosition = ((new Vector3(float.Parse(x) * -1, float.Parse(z), float.Parse(y) * -1)) + offs) * cons;
-						primitive.transform.localScale = Vector3.one * 1 * cons;
+						primitive.transform.localScale = Vector3.one * cons;
                         primitive.transform.localRotation = UnityEngine.Random.rotation;
 						primitive.GetComponent<Renderer>().material.color = new Color(float.Parse(r) / 256, float.Parse(g) / 256, float.Parse(b) / 256);
-						primitive.gameObject.layer = LayerIndex.noCollision.intVal;
+						primitive.layer = LayerIndex.noCollision.intVal;
 					}
 				}
 			}
